@@ -121,7 +121,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
             int seconds = timeSpanDifference.Seconds;
             // The fixed "Timer" tag means each tick replaces the previous text instead of stacking
             // new text.
-            NinjaTrader.NinjaScript.DrawingTools.Draw.TextFixed(this, "Timer", timeSpanDifference.Days.ToString()+":"+hours.ToString() + ":" + minutes.ToString() + ":" + seconds.ToString(), eTextPosition, pCountDownColor, fPatternFont, Brushes.Transparent, Brushes.Transparent, 0);
+            if (bDisplayCountDown)
+                NinjaTrader.NinjaScript.DrawingTools.Draw.TextFixed(this, "Timer", timeSpanDifference.Days.ToString()+":"+hours.ToString() + ":" + minutes.ToString() + ":" + seconds.ToString(), eTextPosition, pCountDownColor, fPatternFont, Brushes.Transparent, Brushes.Transparent, 0);
         }
 
         protected override void OnBarUpdate()
