@@ -127,9 +127,10 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
         protected override void OnBarUpdate()
         {
-            // Runs once, on the second-to-last historical bar, when the full chart range is known.
+            // Runs once, on the second-to-last historical bar of the chart's own series (not the
+            // added daily series), when the full chart range is known.
             // bLoaded stops later bars from rebuilding the lists and redrawing every marker.
-            if (CurrentBar == Bars.Count - 2 && !bLoaded)
+            if (BarsInProgress == 0 && CurrentBar == Bars.Count - 2 && !bLoaded)
             {
                 // The raw list is cleared before it is rebuilt, so a reload does not append
                 // duplicate entries.
@@ -147,11 +148,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                     // the last loaded bar. It is set only once per load.
                     if (!bTimeFound)
                     {
-                        if (lMoonPhaseInfo[n].TimeStamp > Time[0])
+                        if (lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference) > Time[0])
                         {
                             if (lMoonPhaseInfo[n].MoonPhase == 1 || lMoonPhaseInfo[n].MoonPhase == 3)
                             {
-                                tEndTime = lMoonPhaseInfo[n].TimeStamp;
+                                tEndTime = lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference);
                                 bTimeFound = true;
                             }
                         }
@@ -172,8 +173,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 {
                                     // The n > 1 guard keeps n - 1 inside the list. The line's
                                     // level is the close at the previous entry's time.
-                                    Draw.Line(this, "phase", false, lMoonPhaseInfo[n].TimeStamp, Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp)),
-                                                                               lMoonPhaseInfo[n + 1].TimeStamp, Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp)), Brushes.Tan, DashStyleHelper.Dot, 2);
+                                    Draw.Line(this, "phase", false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))),
+                                                                               lMoonPhaseInfo[n + 1].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))), Brushes.Tan, DashStyleHelper.Dot, 2);
                                 }
                                 nCount++;
                             }
@@ -196,7 +197,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             {
                                 // The shading runs from this phase to the entry two places later
                                 // in the list. This needs n + 2 to be inside the list.
-                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp, pUpColor, pUpColor, nOpacity);
+                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pUpColor, pUpColor, nOpacity);
                             }
                             Print("#$$$$$$$$$$$$$$$$");
                             Print(DateTime.Now);
@@ -247,8 +248,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 Draw.VerticalLine(this, "Vert" + nCount.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Brushes.Tan);
                                 if (n > 1)
                                 {
-                                    Draw.Line(this, "phase", false, lMoonPhaseInfo[n].TimeStamp, Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp)),
-                                                                               lMoonPhaseInfo[n + 1].TimeStamp, Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp)), Brushes.Tan, DashStyleHelper.Dot, 2);
+                                    Draw.Line(this, "phase", false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))),
+                                                                               lMoonPhaseInfo[n + 1].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))), Brushes.Tan, DashStyleHelper.Dot, 2);
                                 }
                                 nCount++;
                             }
@@ -265,7 +266,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             nCount1++;
                             if (bShowBackground)
                             {
-                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp, pDownColor, pDownColor, nOpacity);
+                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pDownColor, pDownColor, nOpacity);
                             }
                             bIsUpTrend = false;
                             if (bShowEntryExitLine)
@@ -281,7 +282,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                     nLineCount++;                                    
                                 }
                                 Draw.Line(this, "STPLN" + nLineCount.ToString(), false, tX1Coord, dY1Coord, tX2Coord, dY2Coord, pEntryExitLineColor, eEntryExitLineStyle, nEntryExitLineWidth, false);
-                                bIsUpTrend = true;
+                                bIsUpTrend = false;
                             }
                             Print("#$$$$$$$$$$$$$$$$");
                             Print(DateTime.Now);
@@ -343,7 +344,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             // phase.
                             if (bShowBackground && nZeroCounter == 0)
                             {
-                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp, pUpColor, pUpColor, nOpacity);
+                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pUpColor, pUpColor, nOpacity);
                             }
                             if (DateTime.Now.ToOADate() > lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToOADate() && DateTime.Now.ToOADate() < lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference).ToOADate())
                             {
@@ -381,7 +382,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             // As with phase 3, only the first upcoming phase gets a background.
                             if (bShowBackground && nZeroCounter == 0)
                             {
-                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp, pDownColor, pDownColor, nOpacity);
+                                Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pDownColor, pDownColor, nOpacity);
                             }
                             Print("Phase 1");
                             Print("#$$$$$$$$$$$$$$$$");
@@ -393,9 +394,10 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                     }
                 }
             }
-            // The crossing check runs on ticks after the first tick of a bar. Each branch redraws
-            // the current "STPLN" line with the same tag, so only its colour changes.
-            if (!IsFirstTickOfBar)
+            // The crossing check runs on ticks after the first tick of a bar, or, calculated on bar
+            // close, on each realtime bar close. Each branch redraws the current "STPLN" line with
+            // the same tag, so only its colour changes.
+            if (!IsFirstTickOfBar || (Calculate == Calculate.OnBarClose && State == State.Realtime))
             {
                 if (bShowEntryExitLine)
                 {
@@ -420,7 +422,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                         bCrossedDown = false;
                         bCrossedUp = true;
                     }
-                    else if (bIsUpTrend && Close[0] < dY1Coord && !bCrossedDown)
+                    else if (!bIsUpTrend && Close[0] < dY1Coord && !bCrossedDown)
                     {
                         bCrossedUp = false;
                         bCrossedDown = true;

@@ -23,6 +23,33 @@ namespace NinjaTrader.Data
 		}
 
 		/// <summary>
+		/// These bars a day a bar, each stamped with the time of its day's last bar.
+		/// </summary>
+		internal Bars Daily()
+		{
+			Bars pDaily = new Bars();
+			for (int n = 0; n < Count; n++)
+			{
+				int nDay = pDaily.Count - 1;
+				if (nDay >= 0 && pDaily.Times[nDay].Date == Times[n].Date)
+				{
+					pDaily.Times[nDay] = Times[n];
+					pDaily.Highs[nDay] = Math.Max(pDaily.Highs[nDay], Highs[n]);
+					pDaily.Lows[nDay] = Math.Min(pDaily.Lows[nDay], Lows[n]);
+					pDaily.Closes[nDay] = Closes[n];
+				}
+				else
+				{
+					pDaily.Times.Add(Times[n]);
+					pDaily.Highs.Add(Highs[n]);
+					pDaily.Lows.Add(Lows[n]);
+					pDaily.Closes.Add(Closes[n]);
+				}
+			}
+			return pDaily;
+		}
+
+		/// <summary>
 		/// The index of the first bar at or after the time; the last bar's for a later time.
 		/// </summary>
 		public int GetBar(DateTime tTime)

@@ -108,31 +108,45 @@ namespace NinjaTrader.Gui.Chart
 		}
 
 		/// <summary>
-		/// Configures the indicator and runs it once per loaded bar, each on its first tick.
+		/// Configures the indicator and runs it once per loaded bar, each on its first tick. An added daily
+		/// series runs too, on its own bars, as each day's last bar closes. Then the chart is realtime.
 		/// </summary>
 		public void Start(Indicator indicator)
 		{
 			indicator.SetState(State.Configure);
-			indicator.Bars = pBars;
-			for (int n = 0; n < pBars.Count; n++)
+			Bars pDaily = pBars.Daily();
+			for (int n = 0, nDay = 0; n < pBars.Count; n++)
 			{
 				pBars.CurrentBar = n;
-				indicator.IsFirstTickOfBar = true;
-				indicator.Update();
+				Update(indicator, pBars, 0);
+				if (indicator.DataSeries.Count > 0 && (n == pBars.Count - 1 || pBars.Times[n + 1].Date != pBars.Times[n].Date))
+				{
+					pDaily.CurrentBar = nDay++;
+					Update(indicator, pDaily, 1);
+				}
 			}
+			indicator.Bars = pBars;
+			indicator.BarsInProgress = 0;
+			indicator.SetState(State.Realtime);
+		}
+
+		private static void Update(Indicator indicator, Bars pSeries, int nSeries)
+		{
+			indicator.Bars = pSeries;
+			indicator.BarsInProgress = nSeries;
+			indicator.IsFirstTickOfBar = true;
+			indicator.Update();
 		}
 
 		/// <summary>
-		/// A realtime price for the last bar: it becomes the close, and on each tick the indicator runs.
+		/// A realtime price for the last bar: it becomes the close. Calculated on each tick, the indicator runs
+		/// on it inside the bar; on bar close, the price closes the bar and the indicator runs on its first tick.
 		/// </summary>
 		public void Tick(Indicator indicator, double dPrice)
 		{
 			pBars.Closes[pBars.Count - 1] = dPrice;
-			if (indicator.Calculate == Calculate.OnEachTick)
-			{
-				indicator.IsFirstTickOfBar = false;
-				indicator.Update();
-			}
+			indicator.IsFirstTickOfBar = indicator.Calculate == Calculate.OnBarClose;
+			indicator.Update();
 		}
 
 		/// <summary>

@@ -14,6 +14,7 @@ namespace NinjaTrader.NinjaScript
 	{
 		SetDefaults,
 		Configure,
+		Realtime,
 		Terminated
 	}
 
@@ -70,6 +71,10 @@ namespace NinjaTrader.NinjaScript.Indicators
 		[XmlIgnore] public State State { get; private set; }
 		[XmlIgnore] public Bars Bars { get; internal set; }
 		[XmlIgnore] public int CurrentBar { get { return Bars.CurrentBar; } }
+		/// <summary>
+		/// The series that the bar in progress belongs to: 0 the chart's own bars, 1 the added daily series.
+		/// </summary>
+		[XmlIgnore] public int BarsInProgress { get; internal set; }
 		[XmlIgnore] public bool IsFirstTickOfBar { get; internal set; }
 		[XmlIgnore] public Series<DateTime> Time { get; private set; }
 		[XmlIgnore] public Series<double> High { get; private set; }

@@ -14,8 +14,9 @@ using NinjaTrader.NinjaScript.Indicators.OBVIVAN;
 namespace LordeVikTests
 {
 	/// <summary>
-	/// A chart of daily bars made for a test, with a LordeVik on it. Bar n closes at 1000 + 10n, with
-	/// its high 5 above and its low 5 below, so a level tells which bar it was read from.
+	/// A chart of bars made for a test, daily unless given the hours of a bar, with a LordeVik on it. Bar n
+	/// closes at 1000 + 10n, with its high 5 above and its low 5 below, so a level tells which bar it was read
+	/// from.
 	/// </summary>
 	class Chart
 	{
@@ -23,13 +24,13 @@ namespace LordeVikTests
 		public readonly ChartHost Host;
 		public readonly LordeVik Indicator = new LordeVik();
 
-		public Chart(DateTime tFirst, DateTime tLast)
+		public Chart(DateTime tFirst, DateTime tLast, int nHours = 24)
 		{
 			List<string> sLines = new List<string> { "time,open,high,low,close" };
-			for (DateTime t = tFirst.Date; t <= tLast; t = t.AddDays(1))
+			for (DateTime t = tFirst.Date; t <= tLast; t = t.AddHours(nHours))
 			{
 				double dClose = 1000 + 10 * Times.Count;
-				sLines.Add(string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd},{1},{2},{3},{1}", t, dClose, dClose + 5, dClose - 5));
+				sLines.Add(string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm},{1},{2},{3},{1}", t, dClose, dClose + 5, dClose - 5));
 				Times.Add(t);
 			}
 			string sPath = Path.GetTempFileName();

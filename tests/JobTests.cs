@@ -101,7 +101,7 @@ namespace LordeVikTests
 
 				DrawingObject pShade = chart["bk" + n];
 				Assert.Equal(t, pShade["StartTime"]);
-				Assert.Equal(lTable[n + 2].TimeStamp, pShade["EndTime"]);
+				Assert.Equal(lTable[n + 2].TimeStamp.AddHours(5), pShade["EndTime"]);
 				Assert.Equal(30, pShade["AreaOpacity"]);
 			}
 			Assert.True(nLabel >= 6);
@@ -109,6 +109,15 @@ namespace LordeVikTests
 			Assert.Equal(DashStyleHelper.Dot, chart["phase"]["DashStyle"]);
 			Assert.Contains("Phase 3", sOutput);
 			Assert.Contains("Phase 1 part 1", sOutput);
+
+			// On 6-hour bars the added daily series reaches its second-to-last bar first; the markers
+			// still stand on the chart's own bars.
+			chart = new Chart(tFirst2025, tLast2025.AddHours(18), 6);
+			chart.Start();
+			foreach (int n in Enumerable.Range(0, lTable.Count).Where(n => lTable[n].MoonPhase == 3 && lTable[n].TimeStamp > chart.Times[0] && lTable[n].TimeStamp < chart.Marking))
+			{
+				Assert.Equal(chart.CloseAt(lTable[n].TimeStamp) - 5 - 4, chart[n.ToString()]["Y"]);
+			}
 		}
 
 		[Fact]
@@ -186,6 +195,11 @@ namespace LordeVikTests
 				Assert.Equal(lMarkers[n].TimeStamp, chart["STPLN" + (n + 1)]["StartTime"]);
 				Assert.Equal(chart.CloseAt(lMarkers[n].TimeStamp) + (lMarkers[n].MoonPhase == 1 ? 5 : -5), chart["STPLN" + (n + 1)]["StartY"]);
 			}
+
+			// Calculated on bar close, as by default, a realtime bar that closes above the latest line
+			// recolours it.
+			chart.Host.Tick(chart.Indicator, (double)chart["STPLN" + lMarkers.Count]["StartY"] + 1);
+			Assert.Equal(Brushes.OrangeRed, chart["STPLN" + lMarkers.Count]["Brush"]);
 		}
 
 		[Fact]

@@ -57,7 +57,7 @@ namespace LordeVikTests
 		static readonly DateTime tFirst2025 = new DateTime(2025, 1, 1), tLast2025 = new DateTime(2025, 3, 31);
 
 		[Fact]
-		public void CrossingCheck_RecoloursOncePerCrossingAndOnlyOnTicks()
+		public void CrossingCheck_RecoloursOncePerCrossingOnEachTick()
 		{
 			Chart chart = new Chart(tFirst2025, tLast2025);
 			chart.Indicator.Calculate = Calculate.OnEachTick;
@@ -72,13 +72,6 @@ namespace LordeVikTests
 			Assert.Equal(Brushes.Beige, chart["STPLN0"]["Brush"]);
 			chart.Host.Tick(chart.Indicator, dLevel - 2);
 			Assert.Same(oBelow, chart["STPLN0"]);
-
-			// Calculated on bar close, a price inside the bar does not run the check.
-			chart = new Chart(tFirst2025, tLast2025);
-			chart.Start();
-			object oLine = chart["STPLN0"];
-			chart.Host.Tick(chart.Indicator, (double)chart["STPLN0"]["StartY"] + 1);
-			Assert.Same(oLine, chart["STPLN0"]);
 
 			// With the line turned off, ticks draw none.
 			chart = new Chart(tFirst2025, tLast2025);
