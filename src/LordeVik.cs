@@ -27,16 +27,16 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 	{
 		#region Variables		
 		DateTime tPhase1, tPhase3;
-		double tPhaseOA1, tPhaseOA3, dPhaseOA2;
+		double dPhaseOA1, dPhaseOA3, dPhaseOA2;
 		DateTime tPhase2;
 		DateTime tTempTimeToDraw;
-		int nLineCount, nCount;
+		int nLineCount, nMidLineCount;
 		bool bUpTrend, bLoaded;
 		DateTime tX1Coord, tX2Coord;
 		double dY1Coord, dY2Coord;
 		bool bCrossedUp, bCrossedDown;
 		bool bIsUpTrend;
-		int nCount1;
+		int nLabelCount;
 		bool bTextPrinted;
 		DateTime tEndTime;
 		bool bTimeFound;
@@ -77,7 +77,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                 // Adds a daily series alongside the chart's own bars.
                 AddDataSeries(BarsPeriodType.Day, 1);
                 bLoaded = false;
-                nCount1 = 0;
+                nLabelCount = 0;
                 bTextPrinted = false;
                 // The timer refreshes the countdown once a second, independent of incoming bars,
                 // and is disposed when the indicator terminates.
@@ -139,8 +139,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                 lMoonPhaseInfo.Clear();
                 readTradeFileList();
                 // At most 50 phases past the last bar are drawn.
-                int nCounter = 50;
-                int nZeroCounter = 0;
+                int nMaxUpcoming = 50;
+                int nUpcomingCount = 0;
                 bLoaded = true;
                 for (int n = 0; n < lMoonPhaseInfo.Count; n++)
                 {
@@ -176,7 +176,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                     Draw.Line(this, "phase", false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))),
                                                                                lMoonPhaseInfo[n + 1].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))), Brushes.Tan, DashStyleHelper.Dot, 2);
                                 }
-                                nCount++;
+                                nMidLineCount++;
                             }
                         }
                         if (lMoonPhaseInfo[n].MoonPhase == 3)
@@ -186,13 +186,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             Draw.TriangleUp(this, n.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                        Low[CurrentBar - Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference))] - nTriangleOffset, pUpColor);
 
-                            // nCount1 gives each time label its own tag, so earlier labels are not
+                            // nLabelCount gives each time label its own tag, so earlier labels are not
                             // overwritten.
-                            Draw.Text(this, "timeis" + nCount1.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
+                            Draw.Text(this, "timeis" + nLabelCount.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                        Low[CurrentBar - Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference))], -nOffset, pUpColor, fPatternFont, System.Windows.TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
                             // The counter is advanced after drawing, so the next label gets the
                             // next tag.
-                            nCount1++;
+                            nLabelCount++;
                             if (bShowBackground)
                             {
                                 // The shading runs from this phase to the entry two places later
@@ -214,11 +214,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 // needs n + 4 to be inside the list.
                                 tPhase1 = lMoonPhaseInfo[n + 4].TimeStamp.AddHours(nHoursDifference);
                                 tPhase3 = lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference);
-                                tPhaseOA1 = tPhase1.ToOADate();
-                                tPhaseOA3 = tPhase3.ToOADate();
+                                dPhaseOA1 = tPhase1.ToOADate();
+                                dPhaseOA3 = tPhase3.ToOADate();
                                 // The midpoint is taken on OLE Automation dates, which are in
                                 // days, so it lands halfway in time between the two phases.
-                                dPhaseOA2 = (tPhaseOA1 + tPhaseOA3) / 2.0;
+                                dPhaseOA2 = (dPhaseOA1 + dPhaseOA3) / 2.0;
                             }
                            if (bShowEntryExitLine)
                             {
@@ -243,15 +243,15 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                         {
                             if (bDisplayMidLine)
                             {
-                                // Vertical mid-lines are tagged by nCount, so each drawn mid-line
+                                // Vertical mid-lines are tagged by nMidLineCount, so each drawn mid-line
                                 // keeps its own tag.
-                                Draw.VerticalLine(this, "Vert" + nCount.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Brushes.Tan);
+                                Draw.VerticalLine(this, "Vert" + nMidLineCount.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Brushes.Tan);
                                 if (n > 1)
                                 {
                                     Draw.Line(this, "phase", false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))),
                                                                                lMoonPhaseInfo[n + 1].TimeStamp.AddHours(nHoursDifference), Bars.GetClose(CurrentBar - Bars.GetBar(lMoonPhaseInfo[n - 1].TimeStamp.AddHours(nHoursDifference))), Brushes.Tan, DashStyleHelper.Dot, 2);
                                 }
-                                nCount++;
+                                nMidLineCount++;
                             }
                         }
                         if (lMoonPhaseInfo[n].MoonPhase == 1)
@@ -261,9 +261,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             Draw.TriangleDown(this, n.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                         High[CurrentBar - Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference))] + nTriangleOffset, pDownColor);
 
-                            Draw.Text(this, "timeis" + nCount1.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
+                            Draw.Text(this, "timeis" + nLabelCount.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                         High[CurrentBar - Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference))], nOffset, pDownColor, fPatternFont, System.Windows.TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
-                            nCount1++;
+                            nLabelCount++;
                             if (bShowBackground)
                             {
                                 Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pDownColor, pDownColor, nOpacity);
@@ -296,9 +296,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 Print("in phase 1");
                                 tPhase1 = lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference);
                                 tPhase3 = lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference);
-                                tPhaseOA1 = tPhase1.ToOADate();
-                                tPhaseOA3 = tPhase3.ToOADate();
-                                dPhaseOA2 = (tPhaseOA1 + tPhaseOA3) / 2.0;
+                                dPhaseOA1 = tPhase1.ToOADate();
+                                dPhaseOA3 = tPhase3.ToOADate();
+                                dPhaseOA2 = (dPhaseOA1 + dPhaseOA3) / 2.0;
                                 // tPhase2 is the calendar time of the midpoint, used for the
                                 // purple mid-phase line.
                                 tPhase2 = DateTime.FromOADate(dPhaseOA2);
@@ -306,13 +306,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 {
                                     // Subdivision lines are drawn only for the phase in progress,
                                     // and only when time-phase display is on.
-                                    DrawLines(tPhaseOA1, dPhaseOA2, tPhaseOA3, nPowerNumber);
+                                    DrawLines(dPhaseOA1, dPhaseOA2, dPhaseOA3, nPowerNumber);
                                     Draw.VerticalLine(this, "MiDPhaseline", tPhase2, Brushes.Purple);
                                 }
                             }
                         }
                     }
-                    else if (Time[0] < lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference) && nCounter > nZeroCounter)
+                    else if (Time[0] < lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference) && nMaxUpcoming > nUpcomingCount)
                     {
                         if (lMoonPhaseInfo[n].MoonPhase == 3)
                         {
@@ -328,21 +328,21 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 // bar.
                                 if (Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference)) > CurrentBar)
                                 {
-                                    Draw.Text(this, "timeis" + nCount1.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
+                                    Draw.Text(this, "timeis" + nLabelCount.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                                    Low[0], -nOffset, pUpColor, fPatternFont, System.Windows.TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
                                     bTextPrinted = true;
                                 }
                                 else
                                 {
-                                    Draw.Text(this, "timeis" + nCount1.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
+                                    Draw.Text(this, "timeis" + nLabelCount.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                        Low[CurrentBar - Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference))], -nOffset, pUpColor, fPatternFont, System.Windows.TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
                                     bTextPrinted = true;
                                 }
                             }
 
-                            // nZeroCounter == 0 restricts the future shading to the first upcoming
+                            // nUpcomingCount == 0 restricts the future shading to the first upcoming
                             // phase.
-                            if (bShowBackground && nZeroCounter == 0)
+                            if (bShowBackground && nUpcomingCount == 0)
                             {
                                 Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pUpColor, pUpColor, nOpacity);
                             }
@@ -351,9 +351,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                                 Print("in phase 3");
                                 tPhase1 = lMoonPhaseInfo[n + 4].TimeStamp.AddHours(nHoursDifference);
                                 tPhase3 = lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference);
-                                tPhaseOA1 = tPhase1.ToOADate();
-                                tPhaseOA3 = tPhase3.ToOADate();
-                                dPhaseOA2 = (tPhaseOA1 + tPhaseOA3) / 2.0;
+                                dPhaseOA1 = tPhase1.ToOADate();
+                                dPhaseOA3 = tPhase3.ToOADate();
+                                dPhaseOA2 = (dPhaseOA1 + dPhaseOA3) / 2.0;
                             }
                             Print("PHase 3 part 2");
                             Print("#$$$$$$$$$$$$$$$$");
@@ -368,19 +368,19 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             {
                                 if (Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference)) > CurrentBar)
                                 {
-                                    Draw.Text(this, "timeis" + nCount1.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
+                                    Draw.Text(this, "timeis" + nLabelCount.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                                 High[0], nOffset, pDownColor, fPatternFont, System.Windows.TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
                                     bTextPrinted = true;
                                 }
                                 else
                                 {
-                                    Draw.Text(this, "timeis" + nCount1.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
+                                    Draw.Text(this, "timeis" + nLabelCount.ToString(), false, lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference).ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference),
                                         High[CurrentBar - Bars.GetBar(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference))], nOffset, pDownColor, fPatternFont, System.Windows.TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
                                     bTextPrinted = true;
                                 }
                             }
                             // As with phase 3, only the first upcoming phase gets a background.
-                            if (bShowBackground && nZeroCounter == 0)
+                            if (bShowBackground && nUpcomingCount == 0)
                             {
                                 Draw.RegionHighlightX(this, "bk" + n.ToString(), lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference), lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference), pDownColor, pDownColor, nOpacity);
                             }
@@ -390,7 +390,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                             Print(lMoonPhaseInfo[n + 2].TimeStamp.AddHours(nHoursDifference));
                             Print(lMoonPhaseInfo[n].TimeStamp.AddHours(nHoursDifference));
                         }
-                        nZeroCounter++;
+                        nUpcomingCount++;
                     }
                 }
             }
