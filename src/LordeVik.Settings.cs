@@ -35,13 +35,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		/// </summary>
 		public class MoonPhaseRawInformation
 		{
-			public int MoonPhase1;
-			public int UTCTime1;
+			public int MoonPhase;
+			public int UTCTime;
 			
-			public MoonPhaseRawInformation(int nMoonPhase1, int nUTCTime1)
+			public MoonPhaseRawInformation(int nMoonPhase, int nUTCTime)
 			{
-				MoonPhase1 = nMoonPhase1;
-				UTCTime1 = nUTCTime1;
+				MoonPhase = nMoonPhase;
+				UTCTime = nUTCTime;
 			}
 		}
 		private List <MoonPhaseRawInformation> lMoonPhaseInfoRaw		= new List<MoonPhaseRawInformation>();
@@ -78,13 +78,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
             // Output order follows the raw list order. No sorting by time happens here.
             for (int i = 0; i < lMoonPhaseInfoRaw.Count; i++)
             {
-				nMoonPhase = lMoonPhaseInfoRaw[i].MoonPhase1;
-				nUTCTime   = lMoonPhaseInfoRaw[i].UTCTime1; 
+				nMoonPhase = lMoonPhaseInfoRaw[i].MoonPhase;
+				nUTCTime   = lMoonPhaseInfoRaw[i].UTCTime; 
 				
 				
                 // Timestamps are Unix seconds, counted from the epoch in UTC. The DateTime is
                 // built with Kind Utc so later conversions treat it as UTC and not local time.
-                // Example: UTCTime1 = 86400 gives 1970-01-02 00:00 UTC.
+                // Example: UTCTime = 86400 gives 1970-01-02 00:00 UTC.
                 DateTime tTimeStamp			= new DateTime(1970, 1, 1, 0, 0,0,DateTimeKind.Utc);
 				// UTCTime is an int, so only instants up to about 2^31 - 1 seconds past the epoch
 				// fit. A negative value gives a date before 1970.
