@@ -45,7 +45,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			// 21047679.
 			lMoonPhaseInfoRaw.Add(new MoonPhaseRawInformation(4, 1265413680));
 			// The gap between two phases is not constant, so it cannot be replaced by a fixed
-			// step. From phase 4 to 1 here is 702180 seconds, but on line 30 it was 678720.
+			// step. From phase 4 to 1 here is 702180 seconds, but for the first entry it was 678720.
 			lMoonPhaseInfoRaw.Add(new MoonPhaseRawInformation(1, 1266115860));
 			lMoonPhaseInfoRaw.Add(new MoonPhaseRawInformation(2, 1266799320));
 			lMoonPhaseInfoRaw.Add(new MoonPhaseRawInformation(3, 1267375080));
