@@ -14,14 +14,14 @@ using Xunit;
 namespace LordeVikTests
 {
 	/// <summary>
-	/// One test a job of ../shared/JOBS.md, each run from the chart host on bars made here.
+	/// One test a job that the indicator offers, each run from the chart host on bars made here.
 	/// </summary>
 	public class JobTests
 	{
 		static readonly DateTime tToday = DateTime.Now.Date;
 
 		[Fact]
-		public void Job1_LoadIsRefusedByTheLicenceAndGoesNoFurther()
+		public void LoadIsRefusedByTheLicenceAndGoesNoFurther()
 		{
 			Chart chart = new Chart(tToday.AddDays(-30), tToday);
 			bool bLoaded = true;
@@ -43,7 +43,7 @@ namespace LordeVikTests
 		[InlineData(eSwingScannerTextPosition1.TopLeft, TextPosition.TopLeft)]
 		[InlineData(eSwingScannerTextPosition1.BottomRight, TextPosition.BottomRight)]
 		[InlineData(eSwingScannerTextPosition1.BottomLeft, TextPosition.BottomLeft)]
-		public void Job2_ConfigureAddsTheDailySeriesStartsTheTimerAndPlacesTheText(eSwingScannerTextPosition1 eSetting, TextPosition eCorner)
+		public void ConfigureAddsTheDailySeriesStartsTheTimerAndPlacesTheText(eSwingScannerTextPosition1 eSetting, TextPosition eCorner)
 		{
 			Chart chart = new Chart(tToday.AddDays(-30), tToday);
 			chart.Indicator.eTextPostion = eSetting;
@@ -60,7 +60,7 @@ namespace LordeVikTests
 		static readonly DateTime tFirst2025 = new DateTime(2025, 1, 1), tLast2025 = new DateTime(2025, 3, 31);
 
 		[Fact]
-		public void Job3_MarksThePhasesOnTheLoadedBars()
+		public void MarksThePhasesOnTheLoadedBars()
 		{
 			Chart chart = new Chart(tFirst2025, tLast2025);
 			LordeVik indicator = chart.Indicator;
@@ -121,7 +121,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job4_MarksUpcomingPhasesWithOneLabelAndTheFirstShading()
+		public void MarksUpcomingPhasesWithOneLabelAndTheFirstShading()
 		{
 			List<LordeVik.MoonPhaseInformation> lTable = Chart.Table();
 			// The bars end just after a phase 4, so the first upcoming entry is a phase 1.
@@ -156,7 +156,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job5_DrawsTheEntryExitLineAndRecoloursItAsPricesCross()
+		public void DrawsTheEntryExitLineAndRecoloursItAsPricesCross()
 		{
 			List<LordeVik.MoonPhaseInformation> lTable = Chart.Table();
 			Chart chart = new Chart(tFirst2025, tLast2025);
@@ -203,7 +203,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job6_CountsDownToTheNextPhaseAsTheTimerTicks()
+		public void CountsDownToTheNextPhaseAsTheTimerTicks()
 		{
 			Chart chart = new Chart(tToday.AddDays(-30), tToday);
 			chart.Indicator.CountDownColor = Brushes.Purple;
@@ -225,7 +225,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job6_ShowCountDownOffDrawsNoCountdown()
+		public void ShowCountDownOffDrawsNoCountdown()
 		{
 			Chart chart = new Chart(tToday.AddDays(-30), tToday);
 			chart.Indicator.DisplayCountDown = false;
@@ -236,7 +236,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job7_DrawsTheTimeLinesOfThePhaseOneSpanInProgress()
+		public void DrawsTheTimeLinesOfThePhaseOneSpanInProgress()
 		{
 			// The latest phase 1 span from the table is moved by whole hours until its middle is now.
 			List<LordeVik.MoonPhaseInformation> lTable = Chart.Table();
@@ -272,7 +272,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job8_ASavedTemplateRestoresTheSettingsWithinTheirFloors()
+		public void ASavedTemplateRestoresTheSettingsWithinTheirFloors()
 		{
 			LordeVik saved = new LordeVik();
 			saved.UpColor = Brushes.Purple;
@@ -317,7 +317,7 @@ namespace LordeVikTests
 		}
 
 		[Fact]
-		public void Job9_RemovalStopsTheCountdown()
+		public void RemovalStopsTheCountdown()
 		{
 			Chart chart = new Chart(tToday.AddDays(-30), tToday);
 			chart.Start();
